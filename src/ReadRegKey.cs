@@ -20,7 +20,7 @@ namespace AppwizRemote
             List<RegKey> regKeys = new List<RegKey>();
 
             //the local PC is read directly, as Window1 tells it apart for uninstalling
-            RegistryKey baseKey = machineName == Environment.MachineName
+            RegistryKey baseKey = String.Equals(machineName, Environment.MachineName, StringComparison.OrdinalIgnoreCase)
                 ? Registry.LocalMachine
                 : RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, machineName);
 

@@ -54,13 +54,13 @@ namespace AppwizRemote
                 //remember the variable for reload
                 InputBoxResultForReload = InputBoxResult;
                 //close Loading Screen Window
-                Application.Current.Windows[1].Close();
+                Application.Current.Windows.OfType<LoadingWindow>().First().Close();
 
 
             }
             catch (Exception e)
             {
-                Application.Current.Windows[1].Close();
+                Application.Current.Windows.OfType<LoadingWindow>().First().Close();
                 MessageBox.Show(e.Message, "AppwizRemote ErrorMessage!");
             }
         }
@@ -120,10 +120,13 @@ namespace AppwizRemote
         #region export McDataGrid to html
         private string CopyDataGrid()
         {
+            //the list selects one program at a time, so it selects all only while it is copied
+            McDataGrid.SelectionMode = DataGridSelectionMode.Extended;
             McDataGrid.SelectAllCells();
             McDataGrid.ClipboardCopyMode = DataGridClipboardCopyMode.IncludeHeader;
             ApplicationCommands.Copy.Execute(null, McDataGrid);
             McDataGrid.UnselectAllCells();
+            McDataGrid.SelectionMode = DataGridSelectionMode.Single;
             string file = InputBoxResultForReload + "_SoftwareList.xls";
 
             string result = (string)System.Windows.Clipboard.GetData(DataFormats.Html);
@@ -150,7 +153,7 @@ namespace AppwizRemote
         //Uninstall button is checked
         private void Uninstall_Click(object sender, RoutedEventArgs e)
         {
-            if (InputBoxResultForReload == System.Environment.MachineName)
+            if (String.Equals(InputBoxResultForReload, System.Environment.MachineName, StringComparison.OrdinalIgnoreCase))
             {
                 UninstallLocalPC();
             }
@@ -220,7 +223,7 @@ namespace AppwizRemote
                     case MessageBoxResult.Yes:
                         try
                         {
-                            Process.Start(System.Environment.ExpandEnvironmentVariables("%comspec%"), "cmd.exe /c " + filename + Get_CheckedParameter());
+                            Process.Start(System.Environment.ExpandEnvironmentVariables("%comspec%"), "cmd.exe /c \"\"" + filename + "\"" + Get_CheckedParameter() + "\"");
 
                         }
                         catch (Exception)
@@ -280,13 +283,14 @@ namespace AppwizRemote
             }
             #endregion UninstallString does not contain 'msiexec.exe' but '.exe'
 
-            if (InputBoxResultForReload == System.Environment.MachineName)
+            if (String.Equals(InputBoxResultForReload, System.Environment.MachineName, StringComparison.OrdinalIgnoreCase))
             {
                 parameter = " /k " + uninstallCommandKeyValue;
             }
             else
             {
-                parameter = " -h -s \\\\" + InputBoxResultForReload + " cmd /c " + uninstallCommandKeyValue + " & echo Please note: if cmd exited with error code \"0\", this uninstall process was successful! & timeout /t 15";
+                //carets keep the local cmd from running parts of the remote PC's uninstall string; PsExec gets it unchanged
+                parameter = " -h -s \\\\" + InputBoxResultForReload + " cmd /c " + System.Text.RegularExpressions.Regex.Replace(uninstallCommandKeyValue, "[\\^&|<>()\"%]", "^$0") + " & echo Please note: if cmd exited with error code \"0\", this uninstall process was successful! & timeout /t 15";
             }
 
          
