@@ -143,8 +143,7 @@ namespace AppwizRemote
         #region Export_Click
         private void Export_Click(object sender, RoutedEventArgs e)
         {
-            string str = Directory.GetCurrentDirectory();
-            MessageBox.Show("List of installed software was exported to: " + str + "\\" + CopyDataGrid(), "AppwizRemote Export");
+            MessageBox.Show("List of installed software was exported to: " + Directory.GetCurrentDirectory() + "\\" + CopyDataGrid(), "AppwizRemote Export");
 
         }
         #endregion
@@ -248,7 +247,7 @@ namespace AppwizRemote
             string parameter;
             RegKey regKey = (RegKey)McDataGrid.SelectedItem;
 
-            String uninstallCommandKeyValue = Convert.ToString((regKey.UninstallString));
+            String uninstallCommandKeyValue = regKey.UninstallString;
 
             #region UninstallString contains msiexec.exe
             if (uninstallCommandKeyValue.ToLower().Contains("msiexec.exe"))
@@ -343,9 +342,7 @@ namespace AppwizRemote
         private void waitingFor(long ticks)
         {
 
-            DateTime startTime = DateTime.Now;
-            startTime = startTime.AddTicks(ticks);
-            long targetTicks = startTime.Ticks;
+            long targetTicks = DateTime.Now.AddTicks(ticks).Ticks;
             for (; DateTime.Now.Ticks < targetTicks; )
             {
                 Dispatcher.Invoke(DispatcherPriority.Background, new DispatcherOperationCallback(delegate
