@@ -37,7 +37,7 @@ namespace AppwizRemote
             }
             else
             {
-                InputDialogWin2();
+                ShowInputDialog();
             }
         }
 
@@ -68,20 +68,20 @@ namespace AppwizRemote
         private void LoadWaitWindow()
         {
             //Load waiting winow for while Form Load_McDataGrid is working
-            LoadingWindow LoadingWindowwin2 = new LoadingWindow();
-            LoadingWindowwin2.Show();
+            LoadingWindow loadingWindow = new LoadingWindow();
+            loadingWindow.Show();
 
         }
 
-        private void InputDialogWin2()
+        private void ShowInputDialog()
         {
-            InputDialog InputDialogWin2 = new InputDialog("Please enter here a name of remote PC. \nDefault value is your local PC.\n");
-            InputDialogWin2.ShowtxtAnswer();
-            InputDialogWin2.ShowDialog();
-            InputDialogWin2.Activate();
+            InputDialog inputDialog = new InputDialog("Please enter here a name of remote PC. \nDefault value is your local PC.\n");
+            inputDialog.ShowtxtAnswer();
+            inputDialog.ShowDialog();
+            inputDialog.Activate();
             this.WindowState = WindowState.Normal;
 
-            if (InputDialogWin2.DialogResult == false)
+            if (inputDialog.DialogResult == false)
             {
                 //close the main window, when cancel was clicked in InputDialog window
                 Close();
@@ -89,8 +89,8 @@ namespace AppwizRemote
             else
             {
                 LoadWaitWindow();
-                InputBoxResult = InputDialogWin2.Answer();
-                InputBoxResultForReload = InputDialogWin2.Answer();
+                InputBoxResult = inputDialog.Answer();
+                InputBoxResultForReload = inputDialog.Answer();
                 Load_McDataGrid(); 
             }
         }
@@ -101,14 +101,14 @@ namespace AppwizRemote
         {            
 
             //call InputDialog window
-            InputDialog InputDialogWin2 = new InputDialog("\nPlease enter here a name of remote PC.\n");
-            InputDialogWin2.ShowDialog();
-            InputDialogWin2.Activate();
+            InputDialog inputDialog = new InputDialog("\nPlease enter here a name of remote PC.\n");
+            inputDialog.ShowDialog();
+            inputDialog.Activate();
 
-            InputBoxResult = InputDialogWin2.Answer();
+            InputBoxResult = inputDialog.Answer();
 
             //if the dialog was not cancelled and inputbox was not empty - give values from input box to Load_McDataGrid(); and load this values into McDataGrid, otherwise close InputDialog window without any actions
-            if (!String.IsNullOrEmpty(InputBoxResult) && InputDialogWin2.DialogResult != false)
+            if (!String.IsNullOrEmpty(InputBoxResult) && inputDialog.DialogResult != false)
             {
                 //call waiting window
                 LoadWaitWindow();
@@ -314,8 +314,8 @@ namespace AppwizRemote
         #region About Window button
         private void About_Click(object sender, RoutedEventArgs e)
         {
-            AboutWindow AboutWindowwin2 = new AboutWindow();
-            AboutWindowwin2.Show();
+            AboutWindow aboutWindow = new AboutWindow();
+            aboutWindow.Show();
 
         }
         #endregion About Window button
